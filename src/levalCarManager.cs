@@ -1,0 +1,27 @@
+[System.Serializable]
+public class levalCarManager : UnityEngine.MonoBehaviour
+{
+    public UnityEngine.GameObject pref;
+    
+    public levalCarManager()
+    {
+    }
+    
+    public virtual void Start()
+    {
+        if ((UnityEngine.GameObject.Find("level_car_manager(Clone)") == null))
+        {
+            UnityEngine.GameObject car_manager;
+            car_manager = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(this.pref, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity)));
+        }
+        
+    }
+    
+    public virtual void Update()
+    {
+    }
+    
+    public virtual void Main()
+    {
+    }
+}
