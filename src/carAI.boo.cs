@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// accumulated spin in degrees.
 /// </summary>
 [System.Serializable]
-public class Wheels2
+public class Wheels
 {
 	public WheelCollider collider;
 	public Transform wheelPref;
