@@ -38,6 +38,22 @@ public class car_select : UnityEngine.MonoBehaviour
         UnityEngine.Application.targetFrameRate = 60;
     }
     
+    public virtual void Update()
+    {
+        if ((((UnityEngine.Input.touches.Length > 0) && (UnityEngine.Input.touches[0].phase == UnityEngine.TouchPhase.Began)) || UnityEngine.Input.GetMouseButtonDown(0)))
+        {
+            this.tap++;
+            this.carIndex = ((this.carIndex + 1) % this.carPrefabs.Length);
+            this.showCar = true;
+        }
+        
+        if (this.showCar)
+        {
+            this.showTheNextCar();
+        }
+        
+    }
+    
     public virtual void showTheNextCar()
     {
         if ((this.tap > 0))
