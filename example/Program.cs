@@ -85,7 +85,8 @@ public static class RaceLevel
 		Make("GUISW", null, Vector3.zero, typeof(textureRotation));
 		Make("Skidmarks", null, Vector3.zero, typeof(Skidmarks));
 		// The car manager arrives from the menus, its showcase done there.
-		Make("level_car_manager(Clone)", null, Vector3.zero, typeof(car_select)).GetComponent<car_select>().enabled = false;
+		if (!GameObject.Find("level_car_manager(Clone)"))
+			Make("level_car_manager(Clone)", null, Vector3.zero, typeof(car_select)).GetComponent<car_select>().enabled = false;
 		var manager = Make("positionManager", null, Vector3.zero, typeof(positionInGame)).GetComponent<positionInGame>();
 		manager.prefabGUI = Prefab("guiPause", "mainMenu", "restart", "resume");
 		var endGui = Prefab("endGui", "place1", "place2", "place3", "place4", "place5", "mainMenu", "nextTrack", "tryAgain");
