@@ -87,10 +87,6 @@ public class carAI : MonoBehaviour
 		centerOfMass.z = 0.2f;
 		rigidbody.centerOfMass = centerOfMass;
 		
-		for(int i=0; i<wheels.Length; i++)
-			if (wheels[i].driveWheel)
-				driveWheels ++;
-		
 		//wheels setup
 		for(int i=0; i<4; i++)
 		{
@@ -131,6 +127,10 @@ public class carAI : MonoBehaviour
 		wheels[i].rearWheel = true;
 		}
 		}
+		
+		for(int i=0; i<wheels.Length; i++)
+			if (wheels[i].driveWheel)
+				driveWheels ++;
 	}
 	
 	

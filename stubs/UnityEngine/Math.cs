@@ -57,8 +57,8 @@ namespace UnityEngine
 		public static Quaternion LookRotation(Vector3 forward)
 		{
 			var f = forward.normalized;
+			if (f.magnitude == 0) return identity;
 			var r = Vector3.Cross(Vector3.up, f).normalized;
-			if (r.magnitude == 0) r = new Vector3(1, 0, 0);
 			var u = Vector3.Cross(f, r);
 			return From(Num.Quaternion.CreateFromRotationMatrix(new Num.Matrix4x4(r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1)));
 		}
