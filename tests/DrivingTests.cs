@@ -78,7 +78,7 @@ public class DrivingTests
 		var motor = ai.GetComponent<carMotor>();
 		var start = ai.transform.position;
 		Host.Frame();
-		Assert.True(ai.transform.forward == (RaceLevel.waypoints[0] - start).normalized);
+		Assert.True(ai.transform.rotation * new Vector3(0, 0, 1) == (RaceLevel.waypoints[0] - start).normalized);
 		Host.Seconds(3.1f);
 		Assert.Equal((1, 1f), (motor.currentWaypoint, motor.gas));
 		ai.transform.position = new Vector3(0, 0.6f, 50);
@@ -216,9 +216,9 @@ public class DrivingTests
 		look.target = target.transform;
 		Host.Frame();
 		Assert.True(body.freezeRotation);
-		Assert.Equal(Math.Sin(90 * 6 / 64.0 * Math.PI / 180), camera.transform.forward.x, 4);
+		Assert.Equal(Math.Sin(90 * 6 / 64.0 * Math.PI / 180), (camera.transform.rotation * new Vector3(0, 0, 1)).x, 4);
 		look.smooth = false;
 		Host.Frame();
-		Assert.True(camera.transform.forward == new Vector3(1, 0, 0));
+		Assert.True(camera.transform.rotation * new Vector3(0, 0, 1) == new Vector3(1, 0, 0));
 	}
 }

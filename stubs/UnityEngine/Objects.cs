@@ -176,7 +176,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * p;
 		public Vector3 InverseTransformPoint(Vector3 p) => Quaternion.Inverse(rotation) * (p - position);
 		public void LookAt(Transform target) => LookAt(target.position);
