@@ -18,13 +18,12 @@ namespace UnityEngine
 
 		public static void Destroy(Object o)
 		{
-			var go = o as GameObject ?? (o as Component)?.gameObject;
-			if (go == null) return;
+			if (o is not GameObject go) return;
 			go.transform.parent = null;
 			foreach (var g in go.Hierarchy()) { g.destroyed = true; GameObject.scene.Remove(g); }
 		}
 
-		public static void DontDestroyOnLoad(Object o) => ((o as Component)?.gameObject ?? (GameObject)o).transform.root.gameObject.kept = true;
+		public static void DontDestroyOnLoad(Object o) => ((GameObject)o).transform.root.gameObject.kept = true;
 
 		public static Object FindObjectOfType(Type type) =>
 			GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
