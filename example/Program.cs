@@ -33,8 +33,8 @@ public static class RaceLevel
 	// Where a touch or click lands on the named GUITexture's centre.
 	public static Vector2 Centre(string name)
 	{
-		var gui = GameObject.Find(name).GetComponent<GUITexture>();
-		return new Vector2(gui.transform.position.x * Screen.width + gui.pixelInset.x + gui.pixelInset.width / 2, gui.transform.position.y * Screen.height + gui.pixelInset.y + gui.pixelInset.height / 2);
+		var rect = GameObject.Find(name).GetComponent<GUITexture>().GetScreenRect();
+		return new Vector2(rect.x + rect.width / 2, rect.y + rect.height / 2);
 	}
 
 	static GameObject Prefab(string name, params string[] buttons)

@@ -20,9 +20,9 @@ public class Joystick : MonoBehaviour
 			if (finger == -1 && touch.phase == TouchPhase.Began && gui.HitTest(touch.position)) finger = touch.fingerId;
 			if (touch.fingerId != finger || touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) continue;
 			held = true;
-			var half = new Vector2(gui.pixelInset.width / 2, gui.pixelInset.height / 2);
-			var centre = new Vector2(gui.transform.position.x * Screen.width + gui.pixelInset.x + half.x, gui.transform.position.y * Screen.height + gui.pixelInset.y + half.y);
-			position = new Vector2(Mathf.Clamp((touch.position.x - centre.x) / half.x, -1, 1), Mathf.Clamp((touch.position.y - centre.y) / half.y, -1, 1));
+			var rect = gui.GetScreenRect();
+			var half = new Vector2(rect.width / 2, rect.height / 2);
+			position = new Vector2(Mathf.Clamp((touch.position.x - rect.x - half.x) / half.x, -1, 1), Mathf.Clamp((touch.position.y - rect.y - half.y) / half.y, -1, 1));
 		}
 		if (!held) (finger, position) = (-1, Vector2.zero);
 	}

@@ -89,8 +89,9 @@ namespace UnityEngine
 		public Texture texture;
 
 		// The screen rectangle is the transform's position times the screen size plus pixelInset.
-		public bool HitTest(Vector3 screenPosition) =>
-			new Rect(transform.position.x * Screen.width + pixelInset.x, transform.position.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height).Contains(screenPosition);
+		public Rect GetScreenRect() =>
+			new Rect(transform.position.x * Screen.width + pixelInset.x, transform.position.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height);
+		public bool HitTest(Vector3 screenPosition) => GetScreenRect().Contains(screenPosition);
 	}
 
 	public class GUIText : Behaviour
