@@ -114,6 +114,7 @@ public class carRepair : MonoBehaviour
 	{
 		if (GUI.Button(new Rect(850f, 310f, 100f, 18f), "Repair"))
 		{
+			this.StopAllCoroutines();
 			this.StartCoroutine_Auto(this.setMesh());
 		}
 	}

@@ -47,14 +47,14 @@ public class crashesCollision : UnityEngine.MonoBehaviour
             UnityEngine.Touch[] touches = UnityEngine.Input.touches;
             for (; i < ((System.Array)(touches)).Length; i++)
             {
-                if ((UnityEngine.Input.touches[0].phase == UnityEngine.TouchPhase.Began))
+                if ((touches[i].phase == UnityEngine.TouchPhase.Began))
                 {
-                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("mainMenu").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.touches[0].position))
+                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("mainMenu").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                     {
                         UnityEngine.Application.LoadLevel(1);
                     }
                     
-                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("nextTrack").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.touches[0].position))
+                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("nextTrack").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                     {
                         if ((UnityEngine.Application.loadedLevel != 15))
                         {
@@ -67,7 +67,7 @@ public class crashesCollision : UnityEngine.MonoBehaviour
                         
                     }
                     
-                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("tryAgain").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.touches[0].position))
+                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("tryAgain").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                     {
                         ((car_select)(UnityEngine.GameObject.Find("level_car_manager(Clone)").GetComponent(typeof(car_select)))).lastLevel = (UnityEngine.Application.loadedLevel + 1);
                         UnityEngine.Application.LoadLevel(UnityEngine.Application.loadedLevel);

@@ -25,7 +25,7 @@ public class menuTexture : UnityEngine.MonoBehaviour
         UnityEngine.Touch[] touches = UnityEngine.Input.touches;
         for (; i < ((System.Array)(touches)).Length; i++)
         {
-            if ((UnityEngine.Input.touches[0].phase == UnityEngine.TouchPhase.Began))
+            if ((touches[i].phase == UnityEngine.TouchPhase.Began))
             {
                 UnityEngine.Application.LoadLevel(1);
             }

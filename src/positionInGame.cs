@@ -22,9 +22,9 @@ public class positionInGame : UnityEngine.MonoBehaviour
         UnityEngine.Touch[] touches = UnityEngine.Input.touches;
         for (; i < ((System.Array)(touches)).Length; i++)
         {
-            if ((UnityEngine.Input.touches[0].phase == UnityEngine.TouchPhase.Began))
+            if ((touches[i].phase == UnityEngine.TouchPhase.Began))
             {
-                if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("pause").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.touches[0].position))
+                if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("pause").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                 {
                     UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("housead"));
                     if ((!((bool)(UnityEngine.Object)(UnityEngine.GameObject.Find("guiPause(Clone)")))))
@@ -38,22 +38,22 @@ public class positionInGame : UnityEngine.MonoBehaviour
                 
                 if ((UnityEngine.Time.timeScale == 0))
                 {
-                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("mainMenu").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.touches[0].position))
+                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("mainMenu").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                     {
                         UnityEngine.Time.timeScale = 1;
                         UnityEngine.Application.LoadLevel(1);
                     }
                     
-                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("restart").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.touches[0].position))
+                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("restart").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                     {
                         ((car_select)(UnityEngine.GameObject.Find("level_car_manager(Clone)").GetComponent(typeof(car_select)))).lastLevel = (UnityEngine.Application.loadedLevel + 1);
                         UnityEngine.Time.timeScale = 1;
                         UnityEngine.Application.LoadLevel(UnityEngine.Application.loadedLevel);
                     }
                     
-                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("resume").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.touches[0].position))
+                    if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("resume").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                     {
-                        UnityEngine.Object.Destroy(UnityEngine.GameObject.Find("housead"));
+                        UnityEngine.Object.Destroy(UnityEngine.GameObject.Find("housead(Clone)"));
                         UnityEngine.Time.timeScale = 1;
                         UnityEngine.Object.Destroy(UnityEngine.GameObject.Find("guiPause(Clone)"));
                     }

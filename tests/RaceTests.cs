@@ -71,11 +71,10 @@ public class RaceTests
 		Touch("pause");
 		Assert.True(GameObject.Find("housead(Clone)"));
 		Assert.Equal(0, Time.timeScale);
-		Touch("pause");
 		Assert.True(GameObject.Find("guiPause(Clone)"));
 		Touch("resume");
 		Assert.Equal(1, Time.timeScale);
-		Assert.False(GameObject.Find("guiPause(Clone)"));
+		Assert.False(GameObject.Find("guiPause(Clone)") || GameObject.Find("housead(Clone)"));
 
 		Touch("pause");
 		Touch("restart");

@@ -73,6 +73,14 @@ public class ScreenTests
 		Assert.Equal(source, mesh.vertices);
 		Assert.Equal(source, mesh.normals);
 		Assert.Empty(Debug.log);
+		// A second press while a repair runs starts over from the mesh as it stands.
+		mesh.vertices = mesh.normals = dented;
+		foreach (var frames in new[] { 50, 101 })
+		{
+			(Input.mousePosition, Input.mouseButtonDown) = (new Vector3(900, 768 - 319, 0), true);
+			Host.Frames(frames);
+		}
+		Assert.Equal(source, mesh.vertices);
 
 		var other = new GameObject("other").AddComponent<carRepair>();
 		other.gameObject.AddComponent<MeshFilter>().mesh = mesh;

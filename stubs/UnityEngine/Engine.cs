@@ -180,6 +180,8 @@ namespace UnityEngine
 			if (Advance(r)) routines.Add(r);
 		}
 
+		internal static void StopCoroutines(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
+
 		// Runs a coroutine to its next yield: WaitForSeconds waits in scaled time, anything else a frame.
 		static bool Advance(Routine r)
 		{

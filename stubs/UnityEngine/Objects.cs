@@ -136,6 +136,7 @@ namespace UnityEngine
 		internal bool started;
 		public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 		public void StartCoroutine_Auto(IEnumerator routine) => Host.StartCoroutine(this, routine);
+		public void StopAllCoroutines() => Host.StopCoroutines(this);
 		public static void print(object message) => Debug.Log(message);
 	}
 
