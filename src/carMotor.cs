@@ -74,22 +74,12 @@ public class carMotor : MonoBehaviour
 		this.tr = base.transform;
 		// Lowers the centre of mass to y -0.8, then moves it to z 0.2. Each step reads back the
 		// rigidbody value, so the first change is kept.
-		float num = -0.8f;
-		Vector3 vector = this.rigidbody.centerOfMass;
-		float num2;
-		float x;
-		Vector3 vector3;
-		vector.y = (x = (num2 = num));
-		vector3 = vector;
-		Vector3 vector4;
-		this.rigidbody.centerOfMass = (vector4 = vector);
-		float num3 = 0.2f;
-		Vector3 vector5 = this.rigidbody.centerOfMass;
-		float z;
-		vector5.z = (z = (num2 = num3));
-		vector4 = vector5;
-		Vector3 vector6;
-		this.rigidbody.centerOfMass = (vector6 = vector5);
+		Vector3 centerOfMass = this.rigidbody.centerOfMass;
+		centerOfMass.y = -0.8f;
+		this.rigidbody.centerOfMass = centerOfMass;
+		centerOfMass = this.rigidbody.centerOfMass;
+		centerOfMass.z = 0.2f;
+		this.rigidbody.centerOfMass = centerOfMass;
 		// This count divides the summed rpm in FixedUpdate, so at least one wheel must be a
 		// driveWheel.
 		for (int i = 0; i < this.wheels.Length; i++)
@@ -104,14 +94,13 @@ public class carMotor : MonoBehaviour
 		this.WaipointGroupGameObject = GameObject.Find("WaipointGroup");
 		// Children of WaipointGroup are only counted. The list is filled by name from W0 up to
 		// W(count-1), skipping names not found, so order follows the numbers.
-		int num4 = 0;
+		int count = 0;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(this.WaipointGroupGameObject.transform);
 		while (enumerator.MoveNext())
 		{
-			object current = enumerator.Current;
-			num4++;
+			count++;
 		}
-		for (int j = 0; j < num4; j++)
+		for (int j = 0; j < count; j++)
 		{
 			if (GameObject.Find("W" + j) != null)
 			{
@@ -153,7 +142,7 @@ public class carMotor : MonoBehaviour
 		{
 			// The waypoint is taken at the car's own height, so only horizontal direction and
 			// distance count.
-			this.RelativeWaypointPosition = base.transform.InverseTransformPoint(new Vector3(((GameObject)this.WaipointList[this.currentWaypoint]).transform.position.x, base.transform.position.y, ((GameObject)this.WaipointList[this.currentWaypoint]).transform.position.z));
+			this.RelativeWaypointPosition = base.transform.InverseTransformPoint(new Vector3(this.WaipointList[this.currentWaypoint].transform.position.x, base.transform.position.y, this.WaipointList[this.currentWaypoint].transform.position.z));
 			// Within 13 units the waypoint counts as reached, and the index wraps to 0 after the
 			// last one.
 			if (this.RelativeWaypointPosition.magnitude < 13f)
@@ -166,7 +155,7 @@ public class carMotor : MonoBehaviour
 				this.lastWaipointCollected = Time.time;
 			}
 			// While returnBack is set, side and gas keep the values they already hold.
-			if (!((crashesCollision)((Transform)((Component)base.transform).transform.Find("front_collider")).GetComponent(typeof(crashesCollision))).returnBack)
+			if (!((crashesCollision)base.transform.Find("front_collider").GetComponent(typeof(crashesCollision))).returnBack)
 			{
 				if (this.RelativeWaypointPosition.magnitude != 0f)
 				{
@@ -194,7 +183,7 @@ public class carMotor : MonoBehaviour
 			}
 		}
 		this.currentRPM = 0f;
-		float num = magnitude / 100f;
+		float movingEffect = magnitude / 100f;
 		for (int i = 0; i < this.wheels.Length; i++)
 		{
 			if (this.wheels[i].driveWheel)
@@ -227,21 +216,17 @@ public class carMotor : MonoBehaviour
 			}
 			// Sideways grip falls with speed and slip: 0.024 at rest without slip, 0.017 at 20
 			// m/s.
-			float num2 = (0.024f - num * 0.035f) * (1f - this.slip) * Time.timeScale;
+			float sidewaysStiffness = (0.024f - movingEffect * 0.035f) * (1f - this.slip) * Time.timeScale;
 			WheelFrictionCurve sidewaysFriction = this.wheels[i].collider.sidewaysFriction;
-			float z;
-			sidewaysFriction.stiffness = (z = num2);
-			WheelFrictionCurve value;
-			this.wheels[i].collider.sidewaysFriction = (value = sidewaysFriction);
+			sidewaysFriction.stiffness = sidewaysStiffness;
+			this.wheels[i].collider.sidewaysFriction = sidewaysFriction;
 			// Forward grip is 0.7 with no slip and 0.35 at slip 1.
-			float num3 = 0.7f * (1f - this.slip / 2f) * Time.timeScale;
-			sidewaysFriction = this.wheels[i].collider.forwardFriction;
-			float z2;
-			sidewaysFriction.stiffness = (z2 = num3);
-			WheelFrictionCurve value2;
-			this.wheels[i].collider.forwardFriction = (value2 = sidewaysFriction);
+			float forwardStiffness = 0.7f * (1f - this.slip / 2f) * Time.timeScale;
+			WheelFrictionCurve forwardFriction = this.wheels[i].collider.forwardFriction;
+			forwardFriction.stiffness = forwardStiffness;
+			this.wheels[i].collider.forwardFriction = forwardFriction;
 		}
-		this.currentRPM /= (float)this.driveWheels;
+		this.currentRPM /= this.driveWheels;
 		// Shifts at most one gear per physics step, staying within the gears array.
 		this.enginePower = Mathf.Abs(this.currentRPM * this.gears[this.currentGear]);
 		if (this.enginePower > this.maxPower && this.currentGear < this.gears.Length - 1)
@@ -266,8 +251,8 @@ public class carMotor : MonoBehaviour
 		if (!this.isAnAI)
 		{
 			// Speed in m/s times 5.5, truncated, so 10 m/s shows 55.
-			int num = (int)(this.rigidbody.velocity.magnitude * 5.5f);
-			((GUIText)GameObject.Find("mphGUI").GetComponent(typeof(GUIText))).text = "KM / H   " + num;
+			int speed = (int)(this.rigidbody.velocity.magnitude * 5.5f);
+			((GUIText)GameObject.Find("mphGUI").GetComponent(typeof(GUIText))).text = "KM / H   " + speed;
 		}
 		for (int i = 0; i < this.wheels.Length; i++)
 		{
