@@ -95,7 +95,7 @@ public class car_select : UnityEngine.MonoBehaviour
         for (System.Collections.IEnumerator e = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(UnityEngine.GameObject.Find("GUI/icons").transform); e.MoveNext(); )
         {
             icon = ((UnityEngine.Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(e.Current, typeof(UnityEngine.Transform))));
-            ((UnityEngine.GUITexture)(((UnityEngine.GameObject)(icon.gameObject)).GetComponent(typeof(UnityEngine.GUITexture)))).texture = this.textureCar[this.carIndex].carTexture[i];
+            ((UnityEngine.GUITexture)(icon.gameObject.GetComponent(typeof(UnityEngine.GUITexture)))).texture = this.textureCar[this.carIndex].carTexture[i];
             UnityScript.Lang.UnityRuntimeServices.Update(e, icon);
             i++;
         }

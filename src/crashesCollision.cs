@@ -23,9 +23,9 @@ public class crashesCollision : UnityEngine.MonoBehaviour
         this.currentLap = 1;
         ((UnityEngine.GUIText)(UnityEngine.GameObject.Find("lapsGUI").GetComponent(typeof(UnityEngine.GUIText)))).text = (("LAP  " + this.currentLap) + " / 3");
         int i = 0;
-        for (UnityEngine.GameObject[] cars = UnityEngine.GameObject.FindGameObjectsWithTag("Player"); i < ((System.Array)(cars)).Length; i++)
+        for (UnityEngine.GameObject[] cars = UnityEngine.GameObject.FindGameObjectsWithTag("Player"); i < cars.Length; i++)
         {
-            if (!((carMotor)(((UnityEngine.GameObject)(cars[i])).GetComponent(typeof(carMotor)))).isAnAI)
+            if (!((carMotor)(cars[i].GetComponent(typeof(carMotor)))).isAnAI)
             {
                 this.playerOBJ = cars[i];
             }
@@ -35,7 +35,7 @@ public class crashesCollision : UnityEngine.MonoBehaviour
     
     public virtual void Update()
     {
-        if (((this.currentLap >= 4) && (this.playerOBJ == ((UnityEngine.GameObject)(this.transform.parent.gameObject)))))
+        if (((this.currentLap >= 4) && (this.playerOBJ == this.transform.parent.gameObject)))
         {
             if ((!this.spawned_ads))
             {
@@ -45,7 +45,7 @@ public class crashesCollision : UnityEngine.MonoBehaviour
             
             int i = 0;
             UnityEngine.Touch[] touches = UnityEngine.Input.touches;
-            for (; i < ((System.Array)(touches)).Length; i++)
+            for (; i < touches.Length; i++)
             {
                 if ((touches[i].phase == UnityEngine.TouchPhase.Began))
                 {
@@ -79,7 +79,7 @@ public class crashesCollision : UnityEngine.MonoBehaviour
             
         }
         
-        if ((((this.currentLap >= 4) && (this.playerOBJ == ((UnityEngine.GameObject)(this.transform.parent.gameObject)))) && UnityEngine.Input.GetMouseButtonDown(0)))
+        if ((((this.currentLap >= 4) && (this.playerOBJ == this.transform.parent.gameObject)) && UnityEngine.Input.GetMouseButtonDown(0)))
         {
             if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("mainMenu").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(UnityEngine.Input.mousePosition))
             {
@@ -121,10 +121,9 @@ public class crashesCollision : UnityEngine.MonoBehaviour
             
         }
         
-        if ((((this.currentLap == 4) && (this.spawn == false)) && (this.playerOBJ == ((UnityEngine.GameObject)(this.transform.parent.gameObject)))))
+        if ((((this.currentLap == 4) && (this.spawn == false)) && (this.playerOBJ == this.transform.parent.gameObject)))
         {
-            UnityEngine.GameObject e;
-            e = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(this.endGui, this.endGui.transform.position, UnityEngine.Quaternion.Euler(((float)(0)), ((float)(0)), ((float)(0))))));
+            UnityEngine.Object.Instantiate(this.endGui, this.endGui.transform.position, UnityEngine.Quaternion.Euler(0, 0, 0));
             ((UnityEngine.GUITexture)(UnityEngine.GameObject.Find(("place" + this.pos.ToString())).GetComponent(typeof(UnityEngine.GUITexture)))).texture = this.playerTexture;
             ((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("brake").GetComponent(typeof(UnityEngine.GUITexture)))).enabled = false;
             ((Joystick)(UnityEngine.GameObject.Find("brake").GetComponent(typeof(Joystick)))).enabled = false;
@@ -158,7 +157,7 @@ public class crashesCollision : UnityEngine.MonoBehaviour
         {
             this.currentPointOfTrack = 0;
             this.currentLap++;
-            if (((this.currentLap != 4) && (this.playerOBJ == ((UnityEngine.GameObject)(this.transform.parent.gameObject)))))
+            if (((this.currentLap != 4) && (this.playerOBJ == this.transform.parent.gameObject)))
             {
                 ((UnityEngine.GUIText)(UnityEngine.GameObject.Find("lapsGUI").GetComponent(typeof(UnityEngine.GUIText)))).text = (("LAP  " + this.currentLap) + " / 3");
             }
@@ -175,7 +174,7 @@ public class crashesCollision : UnityEngine.MonoBehaviour
             this.currentPointOfTrack++;
         }
         
-        if ((((carMotor)(this.transform.parent.gameObject.GetComponent(typeof(carMotor)))).isAnAI && ((((UnityEngine.Collider)(coll.collider)).gameObject.tag) != "Player")))
+        if ((((carMotor)(this.transform.parent.gameObject.GetComponent(typeof(carMotor)))).isAnAI && ((coll.collider.gameObject.tag) != "Player")))
         {
             this.firstTouch = UnityEngine.Time.time;
         }
@@ -184,7 +183,7 @@ public class crashesCollision : UnityEngine.MonoBehaviour
     
     public virtual void OnTriggerStay(UnityEngine.Collider coll)
     {
-        if (((((carMotor)(this.transform.parent.gameObject.GetComponent(typeof(carMotor)))).isAnAI && (((coll.collider.gameObject).name != "brackZone")) && ((((UnityEngine.Collider)(coll.collider)).gameObject.tag) != "Player")) && (!((UnityEngine.Time.time - this.firstTouch) <= 1))))
+        if (((((carMotor)(this.transform.parent.gameObject.GetComponent(typeof(carMotor)))).isAnAI && (((coll.collider.gameObject).name != "brackZone")) && ((coll.collider.gameObject.tag) != "Player")) && ((UnityEngine.Time.time - this.firstTouch) > 1)))
         {
             this.returnBack = true;
             this.newSide = 0;

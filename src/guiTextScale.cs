@@ -9,7 +9,6 @@ public class guiTextScale : UnityEngine.MonoBehaviour
     
     public virtual void Start()
     {
-        int currentSize = ((UnityEngine.GUIText)(this.gameObject.GetComponent(typeof(UnityEngine.GUIText)))).fontSize;
         this.rePositionAndScale();
     }
     

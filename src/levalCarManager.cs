@@ -11,8 +11,7 @@ public class levalCarManager : UnityEngine.MonoBehaviour
     {
         if ((UnityEngine.GameObject.Find("level_car_manager(Clone)") == null))
         {
-            UnityEngine.GameObject car_manager;
-            car_manager = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(this.pref, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity)));
+            UnityEngine.Object.Instantiate(this.pref, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
         }
         
     }

@@ -23,7 +23,7 @@ public class menuTexture : UnityEngine.MonoBehaviour
     {
         int i = 0;
         UnityEngine.Touch[] touches = UnityEngine.Input.touches;
-        for (; i < ((System.Array)(touches)).Length; i++)
+        for (; i < touches.Length; i++)
         {
             if ((touches[i].phase == UnityEngine.TouchPhase.Began))
             {

@@ -20,18 +20,17 @@ public class positionInGame : UnityEngine.MonoBehaviour
     {
         int i = 0;
         UnityEngine.Touch[] touches = UnityEngine.Input.touches;
-        for (; i < ((System.Array)(touches)).Length; i++)
+        for (; i < touches.Length; i++)
         {
             if ((touches[i].phase == UnityEngine.TouchPhase.Began))
             {
                 if (((UnityEngine.GUITexture)(UnityEngine.GameObject.Find("pause").GetComponent(typeof(UnityEngine.GUITexture)))).HitTest(touches[i].position))
                 {
                     UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("housead"));
-                    if ((!((bool)(UnityEngine.Object)(UnityEngine.GameObject.Find("guiPause(Clone)")))))
+                    if ((!UnityEngine.GameObject.Find("guiPause(Clone)")))
                     {
                         UnityEngine.Time.timeScale = 0;
-                        UnityEngine.GameObject guiPause;
-                        guiPause = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(this.prefabGUI, this.prefabGUI.transform.position, UnityEngine.Quaternion.identity)));
+                        UnityEngine.Object.Instantiate(this.prefabGUI, this.prefabGUI.transform.position, UnityEngine.Quaternion.identity);
                     }
                     
                 }
@@ -71,10 +70,10 @@ public class positionInGame : UnityEngine.MonoBehaviour
         else
         {
             ((UnityEngine.GUIText)(UnityEngine.GameObject.Find("countDown").GetComponent(typeof(UnityEngine.GUIText)))).text = "GO";
-            int i_0 = 0;
-            for (UnityEngine.GameObject[] cars = UnityEngine.GameObject.FindGameObjectsWithTag("Player"); i_0 < ((System.Array)(cars)).Length; i_0++)
+            int j = 0;
+            for (UnityEngine.GameObject[] cars = UnityEngine.GameObject.FindGameObjectsWithTag("Player"); j < cars.Length; j++)
             {
-                ((carMotor)(((UnityEngine.GameObject)(cars[i_0])).GetComponent(typeof(carMotor)))).canStart = true;
+                ((carMotor)(cars[j].GetComponent(typeof(carMotor)))).canStart = true;
             }
             
             StartCoroutine(waitAndDestroy());

@@ -13,7 +13,7 @@ public class textureRotation : UnityEngine.MonoBehaviour
     
     public virtual void Start()
     {
-        this._rect = new UnityEngine.Rect(((float)(0)), ((float)((UnityEngine.Screen.height - ((170 * UnityEngine.Screen.height) / 768)))), ((float)(((300 * UnityEngine.Screen.width) / 1024))), ((float)(((300 * UnityEngine.Screen.height) / 768))));
+        this._rect = new UnityEngine.Rect(0, (UnityEngine.Screen.height - ((170 * UnityEngine.Screen.height) / 768)), ((300 * UnityEngine.Screen.width) / 1024), ((300 * UnityEngine.Screen.height) / 768));
         float screenAspect = (UnityScript.Lang.UnityBuiltins.parseFloat(UnityEngine.Screen.width) / UnityScript.Lang.UnityBuiltins.parseFloat(1024));
         this._rect.x = UnityEngine.Mathf.Round((30 * screenAspect));
         this.CenterOfRotation = new UnityEngine.Vector2((((this._rect.x + this._rect.width) / 2) + (((15 * UnityEngine.Screen.width) / 1024))), (((this._rect.y + (this._rect.height / 2)) - (((2 * UnityEngine.Screen.height) / 768)))));
@@ -28,9 +28,9 @@ public class textureRotation : UnityEngine.MonoBehaviour
     public virtual void OnGUI()
     {
         this._matrixBackup = UnityEngine.GUI.matrix;
-        UnityEngine.GUIUtility.RotateAroundPivot(((float)(this.rotation)), this.CenterOfRotation);
+        UnityEngine.GUIUtility.RotateAroundPivot(this.rotation, this.CenterOfRotation);
         UnityEngine.GUI.BeginGroup(this._rect);
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(((float)(0)), ((float)(0)), ((float)(((300 * UnityEngine.Screen.width) / 1024))), ((float)(((300 * UnityEngine.Screen.width) / 1024)))), this.aTexture);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, 0, ((300 * UnityEngine.Screen.width) / 1024), ((300 * UnityEngine.Screen.width) / 1024)), this.aTexture);
         UnityEngine.GUI.EndGroup();
         UnityEngine.GUI.matrix = this._matrixBackup;
     }
