@@ -59,21 +59,21 @@ public class arrowsScaleAndPosition : MonoBehaviour
 		}
 		else
 		{
-		int newJoystickX2 					= posX * Screen.width / 1024;
+		int newX 					= posX * Screen.width / 1024;
 		inset = guiTexture.pixelInset;
-		inset.x 			= newJoystickX2;
+		inset.x 			= newX;
 		guiTexture.pixelInset = inset;
-		int newJoystickY2 					= posY * Screen.height / 768;
+		int newY 					= posY * Screen.height / 768;
 		inset = guiTexture.pixelInset;
-		inset.y 			= newJoystickY2;
+		inset.y 			= newY;
 		guiTexture.pixelInset = inset;
-		int newJoystickWidth2 				= width * Screen.width / 1024;
+		int newWidth 				= width * Screen.width / 1024;
 		inset = guiTexture.pixelInset;
-		inset.width 		= newJoystickWidth2;
+		inset.width 		= newWidth;
 		guiTexture.pixelInset = inset;
-		int newJoystickHeight2 				= height * Screen.height / 768;
+		int newHeight 				= height * Screen.height / 768;
 		inset = guiTexture.pixelInset;
-		inset.height 		= newJoystickHeight2;
+		inset.height 		= newHeight;
 		guiTexture.pixelInset = inset;
 		}
 		

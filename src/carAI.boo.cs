@@ -205,12 +205,12 @@ public class carAI : MonoBehaviour
 			wheels[i].collider.steerAngle = currentWheelAngle;
 	
 		// update  wheels friction	
-		float wheelstiffyness = ((0.024f - (MovingEffect * 0.035f)) * (1-slip)) * Time.timeScale;
+		float wheelSidewaysFrictionStiffness = ((0.024f - (MovingEffect * 0.035f)) * (1-slip)) * Time.timeScale;
 			
 		// Friction curves are structs, so each is copied, changed and assigned back; sideways
 		// stiffness at speed 10 and slip 0 is 0.024 - 0.1 * 0.035 = 0.0205.
 		var wheelSidewaysFrictionLocal = wheels[i].collider.sidewaysFriction;
-			wheelSidewaysFrictionLocal.stiffness = wheelstiffyness;
+			wheelSidewaysFrictionLocal.stiffness = wheelSidewaysFrictionStiffness;
 			wheels[i].collider.sidewaysFriction = wheelSidewaysFrictionLocal;
 			
 		// Forward stiffness is 0.7 at slip 0 and 0.35 at slip 1.
@@ -247,8 +247,6 @@ public class carAI : MonoBehaviour
 		{
 			transform.position = WaipointList[currentWaypoint].transform.position;
 			
-			currentWaypoint = currentWaypoint;
-				
 			transform.LookAt(WaipointList[currentWaypoint].transform.position);	
 				
 			lastWaipointCollected = Time.time;	
