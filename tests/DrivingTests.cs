@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 to 18: player and AI driving, wheels and skid marks, older AI car, brake zones,
+// Player and AI driving, wheels and skid marks, older AI car, brake zones,
 // anti-roll bar, wheel alignment, look-at camera.
 public class DrivingTests
 {

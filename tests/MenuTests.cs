@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Jobs 1 to 4: splash, menu background, car manager, car select showcase.
+// Splash, menu background, car manager, car select showcase.
 public class MenuTests
 {
 	public MenuTests() => Host.Reset();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 to 10: countdown, pause menu, laps, finish and places, end menu, crash recovery, on
+// Countdown, pause menu, laps, finish and places, end menu, crash recovery, on
 // the example's race level.
 public class RaceTests
 {

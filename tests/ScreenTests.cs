@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 19 to 22: GUI rescale, font scale, steering-wheel GUI, car repair.
+// GUI rescale, font scale, steering-wheel GUI, car repair.
 public class ScreenTests
 {
 	public ScreenTests() => Host.Reset();
