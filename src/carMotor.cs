@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityScript.Lang;
-using Boo.Lang;
 
 /// <summary>
 /// Drives one car from player input or, when isAnAI is set, by steering toward waypoints. Objects

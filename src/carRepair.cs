@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityScript.Lang;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
@@ -50,7 +49,7 @@ public class carRepair : MonoBehaviour
 
 	public virtual IEnumerator setMesh()
 	{
-		((System.Collections.CollectionBase)this.deltaMesh).Clear();
+		this.deltaMesh.Clear();
 		int lastI = 0;
 		for (int i = 0; i < this.meshLength; i++)
 		{
@@ -85,13 +84,7 @@ public class carRepair : MonoBehaviour
 			int i = 0;
 			while (i < this.deltaMesh.length)
 			{
-				cellVar cell = new cellVar();
-				object obj = this.deltaMesh[i];
-				if (!(obj is cellVar))
-				{
-					obj = Boo.Lang.Runtime.RuntimeServices.Coerce(obj, typeof(cellVar));
-				}
-				cell = (cellVar)obj;
+				cellVar cell = (cellVar)this.deltaMesh[i];
 				// Each pass adds 1/100 of the offset, so with incProgress 100 the vertex reaches
 				// the source after the last pass.
 				tempVerts[cell.index] = tempVerts[cell.index] + cell.vert / 100f;

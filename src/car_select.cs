@@ -94,7 +94,7 @@ public class car_select : UnityEngine.MonoBehaviour
         UnityEngine.Transform icon;
         for (System.Collections.IEnumerator e = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(UnityEngine.GameObject.Find("GUI/icons").transform); e.MoveNext(); )
         {
-            icon = ((UnityEngine.Transform)(Boo.Lang.Runtime.RuntimeServices.Coerce(e.Current, typeof(UnityEngine.Transform))));
+            icon = ((UnityEngine.Transform)(e.Current));
             ((UnityEngine.GUITexture)(icon.gameObject.GetComponent(typeof(UnityEngine.GUITexture)))).texture = this.textureCar[this.carIndex].carTexture[i];
             UnityScript.Lang.UnityRuntimeServices.Update(e, icon);
             i++;

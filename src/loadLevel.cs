@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityScript.Lang;
-using Boo.Lang;
 using UnityEngine;
 
 [Serializable]
