@@ -8,7 +8,7 @@ namespace UnityScript.Lang
 	{
 		public void Push(object value) => List.Add(value);
 		public int length => Count;
-		public object this[int index] { get => List[index]; set => List[index] = value; }
+		public object this[int index] => List[index];
 	}
 
 	public static class UnityRuntimeServices
